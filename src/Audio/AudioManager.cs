@@ -45,11 +45,6 @@ namespace Audio
                 {Locale.En, soundsEn},
                 {Locale.Rus, soundsRus},
             };
-            // Per-type volumes are copied from the fields here, before LoadAudioSettings runs.
-            soundTypeToVolumeDictionary = new Dictionary<SoundType, float>() {
-                {SoundType.Music, musicVolume},
-                {SoundType.Effects, effectsVolume},
-            };
             currentLocaleSounds = localeToSoundsDictionary[currentLocal];
 
             DontDestroyOnLoad(gameObject);
@@ -83,6 +78,11 @@ namespace Audio
             masterVolume = PlayerPrefs.GetFloat(Util.Const.PlayerPrefsKeys.MASTER_VOLUME, 1f);
             musicVolume = PlayerPrefs.GetFloat(Util.Const.PlayerPrefsKeys.MUSIC_VOLUME, 1f);
             effectsVolume = PlayerPrefs.GetFloat(Util.Const.PlayerPrefsKeys.EFFECTS_VOLUME, 1f);
+            // Per-type volumes are copied from the fields here, after they are loaded.
+            soundTypeToVolumeDictionary = new Dictionary<SoundType, float>() {
+                {SoundType.Music, musicVolume},
+                {SoundType.Effects, effectsVolume},
+            };
 
             currentLocaleSounds.ForEach(UpdateSoundVolume);
         }
@@ -90,8 +90,8 @@ namespace Audio
         public void SaveAudioSettings()
         {
             PlayerPrefs.SetFloat(Util.Const.PlayerPrefsKeys.MASTER_VOLUME, masterVolume);
-            PlayerPrefs.SetFloat(Util.Const.PlayerPrefsKeys.MUSIC_VOLUME, musicVolume);
-            PlayerPrefs.SetFloat(Util.Const.PlayerPrefsKeys.EFFECTS_VOLUME, effectsVolume);
+            PlayerPrefs.SetFloat(Util.Const.PlayerPrefsKeys.MUSIC_VOLUME, soundTypeToVolumeDictionary[SoundType.Music]);
+            PlayerPrefs.SetFloat(Util.Const.PlayerPrefsKeys.EFFECTS_VOLUME, soundTypeToVolumeDictionary[SoundType.Effects]);
         }
 
         public void PlaySound(string name)
@@ -116,8 +116,7 @@ namespace Audio
         }
 
         /// <summary>
-        /// Updates only the dictionary and the sounds of that type, not the musicVolume or
-        /// effectsVolume fields.
+        /// Updates the type's volume, which SaveAudioSettings stores, and the sounds of that type.
         /// </summary>
         public void SetSoundTypeVolume(float newVolume, SoundType soundType)
         {

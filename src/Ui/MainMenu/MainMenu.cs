@@ -28,6 +28,8 @@ namespace Ui.MainMenu {
         private Audio.AudioManager audioManager;
 
         void Start() {
+            audioManager = FindObjectOfType<Audio.AudioManager>();
+            audioManager.PlaySound(DefaultBGMusic);
         }
 
         /// <summary>
