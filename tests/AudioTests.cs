@@ -5,6 +5,7 @@ using Audio;
 using Example;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Tests {
     public class AudioTests : EngineTest {
@@ -23,11 +24,13 @@ namespace Tests {
 
         [Fact]
         public void SoundsPlayByNameAtTheirVolumeTimesMasterAndTypeVolumes() {
+            Host.LoadMainMenu();
+            AudioSource menuMusic = Object.FindObjectOfType<AudioManager>().soundsEn[0].source;
+            Assert.Equal(("Audio/GamePlayLong", 0.8f, true, true), (menuMusic.clip.name, menuMusic.volume, menuMusic.loop, menuMusic.isPlaying));
+
             var manager = Manager();
             manager.PlaySound("Music");
             Assert.True(manager.soundsEn[0].source.isPlaying);
-            Assert.True(manager.soundsEn[0].source.loop);
-            Assert.Equal(0.8f, manager.soundsEn[0].source.volume, 5);
             Assert.False(manager.soundsEn[1].source.isPlaying);
 
             manager.SetMasterVolume(0.5f);
