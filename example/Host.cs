@@ -66,9 +66,7 @@ namespace Example {
         /// teleporter on T.
         /// </summary>
         public static void LoadMap() {
-            var ground = Create("Ground").AddComponent<EdgeCollider2D>();
-            ground.points = new[] {new Vector2(-1000, 0), new Vector2(3000, 0)};
-            var roots = new List<GameObject> {ground.gameObject};
+            var roots = new List<GameObject> {Ground(new Vector2(-1000, 0), new Vector2(3000, 0))};
             foreach (var player in DataStore.Get<Dictionary<int, PlayerData>>(Const.DataStoreKeys.PLAYERS)) {
                 var character = Body("Player " + player.Key, new Vector2(100 * player.Key, 0));
                 character.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(player.Value.SpritePath);
@@ -85,6 +83,15 @@ namespace Example {
             teleporter.character = legacyBody;
             roots.AddRange(new[] {legacyBody, follower, teleporter.gameObject});
             Wake(roots.ToArray());
+        }
+
+        /// <summary>
+        /// An edge collider through the points; listed left to right, they make a floor.
+        /// </summary>
+        public static GameObject Ground(params Vector2[] points) {
+            var ground = Create("Ground");
+            ground.AddComponent<EdgeCollider2D>().points = points;
+            return ground;
         }
 
         public static GameObject Body(string name, Vector2 position) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Audio;
 using Dto.Player;
 using Ui.MainMenu;
 using UnityEngine;

@@ -36,7 +36,7 @@ namespace Tests {
         /// </summary>
         private static Vector2 Slope(float degrees) {
             var top = new Vector2((float) System.Math.Cos(degrees * System.Math.PI / 180), (float) System.Math.Sin(degrees * System.Math.PI / 180)) * 200;
-            Ground(Vector2.zero, top);
+            Host.Ground(Vector2.zero, top);
             return top * 0.5f;
         }
 

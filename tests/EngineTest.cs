@@ -18,12 +18,8 @@ namespace Tests {
             PlayerPrefs.DeleteAll();
         }
 
-        protected static void Ground(params Vector2[] points) {
-            Host.Create("Ground").AddComponent<EdgeCollider2D>().points = points;
-        }
-
         protected static void Flat() {
-            Ground(new Vector2(-1000, 0), new Vector2(1000, 0));
+            Host.Ground(new Vector2(-1000, 0), new Vector2(1000, 0));
         }
     }
 }
