@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Util;
 
 namespace LegacyMovement.Impl {
     /// <summary>
@@ -13,7 +14,7 @@ namespace LegacyMovement.Impl {
         protected override Vector2 ComputeVelocity() {
             Vector2 targetVelocity = Vector2.zero;
 
-            targetVelocity.x = Input.GetAxis("Horizontal") * maxSpeed;
+            targetVelocity.x = Input.GetAxis(Const.Axis.HORIZONTAL) * maxSpeed;
             // Below the tolerance the facing is left alone, so the sprite keeps its last direction
             // when the input stops.
             if (Math.Abs(targetVelocity.x) > MOVEMENT_TOLERANCE) {

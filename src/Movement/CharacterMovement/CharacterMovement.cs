@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Scripts.Movement.Dto;
 using Dto.Movement;
 using UnityEngine;
+using Util;
 
 namespace Movement.CharacterMovement {
     /// <summary>
@@ -135,7 +136,7 @@ namespace Movement.CharacterMovement {
             string inclineDirection = GetInclineDirection(groundHit);
             // Input against the incline direction counts as climbing, so it walks instead of
             // sliding.
-            bool enemyMove = movementDirection != "none" && movementDirection != inclineDirection;
+            bool enemyMove = movementDirection != Const.Direction.NONE && movementDirection != inclineDirection;
             if (groundAngle >= slidingAngle && !enemyMove) {
                 // The first steep contact from the ground stands still in the tolerance state;
                 // sliding only starts when already airborne.
@@ -294,14 +295,14 @@ namespace Movement.CharacterMovement {
 
         private string GetMovementDirection(MovementInput input) {
             if (input.MovementSpeedX > 0) {
-                return "right";
+                return Const.Direction.RIGHT;
             }
 
             if (input.MovementSpeedX < 0) {
-                return "left";
+                return Const.Direction.LEFT;
             }
 
-            return "none";
+            return Const.Direction.NONE;
         }
 
         private string GetInclineDirection(RaycastHit2D groundHit) {
@@ -309,14 +310,14 @@ namespace Movement.CharacterMovement {
             // The angle between the normal and right tells the slope direction: above 90 degrees
             // the normal points left.
             if (groundAngle > 90) {
-                return "right";
+                return Const.Direction.RIGHT;
             }
 
             if (groundAngle < 90) {
-                return "left";
+                return Const.Direction.LEFT;
             }
 
-            return "none";
+            return Const.Direction.NONE;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using Dto.Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Util;
 using Util.DI;
 using Util.PlayerInput;
 using Util.PlayerInput.Gamepad;
@@ -142,7 +143,7 @@ namespace Ui.MainMenu {
             SavePlayerData(playerMenus);
 
             SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene());
-            SceneManager.LoadScene("Scenes/Map-1");
+            SceneManager.LoadScene(Const.Scenes.MAP_ONE);
         }
 
         private void SavePlayerData(IEnumerable<PlayerMenu> playerMenus) {
@@ -150,7 +151,7 @@ namespace Ui.MainMenu {
             Dictionary<int, PlayerData> playerData = playerMenus
                 .ToDictionary(playerMenu => playerNumbers[playerMenu], playerMenu => playerMenu.ToPlayerData());
 
-            DataStore.Add("players", playerData);
+            DataStore.Add(Const.DataStoreKeys.PLAYERS, playerData);
         }
     }
 }

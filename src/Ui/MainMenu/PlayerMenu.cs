@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dto.Player;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Util;
 using Util.PlayerInput;
 using Util.PlayerInput.Gamepad;
 
@@ -42,17 +43,17 @@ namespace Ui.MainMenu {
             
             // Keys 1 to 4 are player numbers passed to RegisterPlayer; any other number throws on
             // lookup.
-            sprites.Add(1, "Sprites&Animations/GGJ2020/Character/Man One/Man One");
-            sprites.Add(2, "Sprites&Animations/GGJ2020/Character/Man Two/Man Two");
-            sprites.Add(3, "Sprites&Animations/GGJ2020/Character/Woman One/Women One");
-            sprites.Add(4, "Sprites&Animations/GGJ2020/Character/Woman Two/Woman Two");
+            sprites.Add(1, Const.Sprites.MAN_ONE);
+            sprites.Add(2, Const.Sprites.MAN_TWO);
+            sprites.Add(3, Const.Sprites.WOMAN_ONE);
+            sprites.Add(4, Const.Sprites.WOMAN_TWO);
             
             // Victory sprites use the same player-number keys, so both tables must keep matching
             // keys.
-            victorySprites.Add(1, "Sprites&Animations/GGJ2020/Character/Victory/Man (Blue)");
-            victorySprites.Add(2, "Sprites&Animations/GGJ2020/Character/Victory/Man (Red)");
-            victorySprites.Add(3, "Sprites&Animations/GGJ2020/Character/Victory/Woman (Blue)");
-            victorySprites.Add(4, "Sprites&Animations/GGJ2020/Character/Victory/Woman (Red)");
+            victorySprites.Add(1, Const.Sprites.VICTORY_MAN_ONE);
+            victorySprites.Add(2, Const.Sprites.VICTORY_MAN_TWO);
+            victorySprites.Add(3, Const.Sprites.VICTORY_WOMAN_ONE);
+            victorySprites.Add(4, Const.Sprites.VICTORY_WOMAN_TWO);
 
             SetInitialState();
         }
