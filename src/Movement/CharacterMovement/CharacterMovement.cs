@@ -63,7 +63,7 @@ namespace Movement.CharacterMovement {
 
         private string movementState;
         private float jumpingVelocity;
-        private Vector2 currentAdditionslVelocity;
+        private Vector2 currentAdditionalVelocity;
 
         private bool isJumpingScheduled;
 
@@ -92,10 +92,10 @@ namespace Movement.CharacterMovement {
             // The latched flag replaces the live input, so a jump fires once per press.
             input.IsJumping = isJumpingScheduled;
             Vector2 velocity = ComputeVelocity(input);
-            currentAdditionslVelocity = ComputeAdditionalVelocity();
+            currentAdditionalVelocity = ComputeAdditionalVelocity();
             // Additional velocity is computed after the base velocity, so the jump decay here
             // reads the previous step's extra y.
-            targetRigidbody2D.velocity = velocity + currentAdditionslVelocity;
+            targetRigidbody2D.velocity = velocity + currentAdditionalVelocity;
         }
 
         #region Velocity computing
@@ -134,10 +134,10 @@ namespace Movement.CharacterMovement {
 
             string movementDirection = GetMovementDirection(input);
             string inclineDirection = GetInclineDirection(groundHit);
-            // Input against the incline direction counts as climbing, so it walks instead of
+            // Input against the incline direction heads down the slope, so it walks instead of
             // sliding.
-            bool enemyMove = movementDirection != Const.Direction.NONE && movementDirection != inclineDirection;
-            if (groundAngle >= slidingAngle && !enemyMove) {
+            bool isMovingAgainstIncline = movementDirection != Const.Direction.NONE && movementDirection != inclineDirection;
+            if (groundAngle >= slidingAngle && !isMovingAgainstIncline) {
                 // The first steep contact from the ground stands still in the tolerance state;
                 // sliding only starts when already airborne.
                 if (!IsAiredMovementState()) {
@@ -223,7 +223,7 @@ namespace Movement.CharacterMovement {
             UpdateMovementState(MOVEMENT_STATE_JUMPING);
             // Removing this step's extra y stops pushes from compounding into the jump; each step
             // rise drops by the absorber, 1000 down to 940.
-            jumpingVelocity = targetRigidbody2D.velocity.y - jumpingVelocityAbsorber - currentAdditionslVelocity.y;
+            jumpingVelocity = targetRigidbody2D.velocity.y - jumpingVelocityAbsorber - currentAdditionalVelocity.y;
 
             return new Vector2(input.MovementSpeedX, jumpingVelocity);
         }
